@@ -1,0 +1,21 @@
+using System.Windows.Forms;
+
+class propComboBox : ComboBox {
+	public delegate void __Delegate_selectedValueChanged(string text, int propComboBoxId);
+	public event __Delegate_selectedValueChanged selectedValueChanged;
+	int id;
+
+	/// <summary>
+	/// Clears the event, then hooks the no-op handler so raising it never hits a null delegate.
+	/// </summary>
+	public propComboBox(int id) {
+		this.selectedValueChanged = null;
+		this.selectedValueChanged += this.onSelectedValueChanged;
+		this.id = id;
+	}
+
+	public void onSelectedValueChanged(string text, int propComboBoxId) {
+		
+	}
+
+}

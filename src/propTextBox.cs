@@ -1,0 +1,21 @@
+using System.Windows.Forms;
+
+class propTextBox : TextBox {
+	public delegate void __Delegate_textValueChanged(string text, int propTextBoxId);
+	public event __Delegate_textValueChanged textValueChanged;
+	int id;
+
+	/// <summary>
+	/// The no-op subscriber keeps textValueChanged non-null, so raising it needs no null check.
+	/// </summary>
+	public propTextBox(int id) {
+		this.textValueChanged = null;
+		this.textValueChanged += this.onTextValueChanged;
+		this.id = id;
+	}
+
+	public void onTextValueChanged(string text, int propTextBoxId) {
+		
+	}
+
+}
