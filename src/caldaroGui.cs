@@ -104,13 +104,14 @@ partial class caldaroGui : Form {
         return mainMenu;
     }
 
-    private void makeNewDoc() {
+    private guiDoc makeNewDoc() {
         guiDoc newGuiDoc=null;
         // The counter is bumped before use, so the first document gets id 1 and ids are never
         // reused while the window lives, even after documents close.
         curIdHandout++;
         newGuiDoc = new guiDoc(this, properties, curIdHandout);
         newGuiDoc.Show();
+        return newGuiDoc;
     }
 
     /* Menu: File: New */
@@ -122,7 +123,7 @@ partial class caldaroGui : Form {
     {
         // Saving goes ahead only when the dialog is confirmed; cancelling leaves the file
         // untouched.
-        if(sfd.ShowDialog()==DialogResult.OK) {
+        if(ActiveMdiChild is guiDoc && sfd.ShowDialog()==DialogResult.OK) {
             saveFile();
         }
     }

@@ -1,8 +1,34 @@
+using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 class consoleForm : Form {
 	public delegate void __Delegate_commanded();
 	public event __Delegate_commanded commanded;
+
+	/// <summary>
+	/// Output above, one input line below; Enter raises commanded, then empties the line.
+	/// </summary>
+	public unsafe consoleForm() {
+		@out = new TextBox();
+		@out.Multiline = true;
+		@out.ReadOnly = true;
+		@out.ScrollBars = ScrollBars.Vertical;
+		@out.Dock = DockStyle.Fill;
+		@in = new TextBox();
+		@in.Dock = DockStyle.Bottom;
+		@in.KeyDown += delegate(object sender, KeyEventArgs e) {
+			if (e.KeyCode != Keys.Enter) return;
+			e.SuppressKeyPress = true;
+			commanded?.Invoke();
+			@in.Clear();
+		};
+		Controls.Add(@out);
+		Controls.Add(@in);
+		input = (std.nativeString*)Marshal.AllocHGlobal(sizeof(std.nativeString));
+		*input = default(std.nativeString);
+		ClientSize = new Size(400, 160);
+	}
 	/// <summary>
 	/// The formEvent is kept in a field so its subscription stays tied to this form's lifetime.
 	/// </summary>

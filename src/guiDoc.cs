@@ -44,6 +44,7 @@ partial class guiDoc : Form {
 	/// </summary>
 	public unsafe void setManager(manager* m) {
 		cs->setManager(m);
+		last = m->mapText(false);
 		drawBitmap();
 		// One scroll unit is 5 pixels, so a 1000-pixel bitmap gives a maximum of 200, starting
 		// centred at 100.
@@ -72,6 +73,7 @@ partial class guiDoc : Form {
 		cs->getManager()->writemap(name);
 		cs->getManager()->toggleModified();
 		cs->getManager()->clearModified();
+		modified = false;
 	}
 
 	public bool isModified() {
@@ -87,9 +89,8 @@ partial class guiDoc : Form {
 	}
 
 	public void zoom(float multiplier) {
-		// The requested value is divided by the current zoom before being set: multiplier 2 at
-		// zoom 0.5 sets zoom 4.
-		setZoom(multiplier / curXZoom);
+		// The current zoom is divided by the scale factor: multiplier 0.5 at zoom 2 sets zoom 4.
+		setZoom(curXZoom / multiplier);
 		this.Refresh();
 	}
 
@@ -102,7 +103,7 @@ partial class guiDoc : Form {
 	void draw() {
 		try {
 			Color c, e;
-			Color f = Color.White;
+			Color f = background;
 			e = f;
 			c = e;
 			this.CreateGraphics().Clear(c);
@@ -144,8 +145,8 @@ partial class guiDoc : Form {
 		PointF[] pturd = null, ptard = null;
 
 		for (j = 0; j < cs->getManager()->getNumSurfaces(); j++) {
-			// A shape with one point or fewer ends the loop, so no later surface is drawn either.
-			if (cs->getManager()->getSurface((uint)j)->getCount() <= 1) break;
+			// A shape with one point or fewer is skipped; the later ones are still drawn.
+			if (cs->getManager()->getSurface((uint)j)->getCount() <= 1) continue;
 			pturd = new PointF[cs->getManager()->getSurface((uint)j)->getCount()];
 			for (i = 0; i < cs->getManager()->getSurface((uint)j)->getCount(); ++i) {
 				// Map to pixel: (x - lowX) * zoom + 100; x 50, lowX 10, zoom 2 gives 180.
@@ -162,7 +163,7 @@ partial class guiDoc : Form {
 				c = e;
 				gb.FillPolygon(new SolidBrush(c), pturd);
 			}
-			if (tool == 3 && i == 0) {
+			if (tool == 3) {
 				var temp = cs->getManager()->getSurface((uint)j);
 				if ((selectable *)((temp != null) ? (byte *)temp + 4 : null) == sv->at(0)) {
 					// The primary selected shape is drawn as an open line with no closing edge,
@@ -186,7 +187,7 @@ partial class guiDoc : Form {
 
 		// Rooms repeat the surface drawing in their own colours.
 		for (j = 0; j < cs->getManager()->getNumRooms(); j++) {
-			if (cs->getManager()->getRoom((uint)j)->getCount() <= 1) break;
+			if (cs->getManager()->getRoom((uint)j)->getCount() <= 1) continue;
 			ptard = new PointF[cs->getManager()->getRoom((uint)j)->getCount()];
 			for (i = 0; i < cs->getManager()->getRoom((uint)j)->getCount(); ++i) {
 				l = (int)(((cs->getManager()->getRoom((uint)j)->getNode(i)->getX()) - xOffset) * curXZoom + 100f);
@@ -200,7 +201,7 @@ partial class guiDoc : Form {
 				c = e;
 				gb.FillPolygon(new SolidBrush(c), ptard);
 			}
-			if (tool == 3 && i == 0) {
+			if (tool == 3) {
 				var temp = cs->getManager()->getRoom((uint)j);
 				if ((selectable *)((temp != null) ? (byte *)temp + 4 : null) == sv->at(0))
 					for (x1 = 0; x1 < cs->getManager()->getRoom((uint)j)->getCount() - 1; x1++) {
@@ -419,6 +420,7 @@ partial class guiDoc : Form {
                 }
         }
 		// Redraws after every accepted change, including the cases that change nothing.
+		edited();
 		drawBitmap();
 	}
 

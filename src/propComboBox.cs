@@ -18,4 +18,9 @@ class propComboBox : ComboBox {
 		
 	}
 
+	protected override void OnSelectedIndexChanged(System.EventArgs e) {
+		base.OnSelectedIndexChanged(e);
+		selectedValueChanged(Text, id);
+	}
+
 }

@@ -18,4 +18,9 @@ class propTextBox : TextBox {
 		
 	}
 
+	protected override void OnTextChanged(System.EventArgs e) {
+		base.OnTextChanged(e);
+		textValueChanged(Text, id);
+	}
+
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// The element types.
+/// </summary>
+enum passedElementTypeIds {
+	Light_off
+}
