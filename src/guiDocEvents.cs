@@ -225,13 +225,13 @@ partial class guiDoc {
 	}
 
 	/// <summary>
-	/// The start position or element drawn at the point, else the feature or room that holds it.
+	/// The start position or element drawn topmost at the point, else the feature or room that holds it.
 	/// </summary>
 	unsafe selectable* objectAt(float x, float y) {
 		manager* m = getManager();
-		for (int i = 0; i < 10; i++)
+		for (int i = 9; i >= 0; i--)
 			if (near(m->getEMPIndicator(i)->x, m->getEMPIndicator(i)->y, x, y)) return &m->getEMPIndicator(i)->sel;
-		for (uint i = 0; i < m->getNumElements(); i++)
+		for (uint i = (uint)m->getNumElements(); i-- > 0;)
 			if (near(m->getElement(i)->x, m->getElement(i)->y, x, y)) return &m->getElement(i)->sel;
 		for (int k = 1; k >= 0; k--)
 			for (uint i = 0; i < m->getNumShapes(k); i++)
