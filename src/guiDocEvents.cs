@@ -248,6 +248,15 @@ partial class guiDoc {
 		return null;
 	}
 
+	/// <summary>
+	/// The panel shows the names and values of the document that becomes active.
+	/// </summary>
+	protected override void OnActivated(EventArgs e) {
+		base.OnActivated(e);
+		RefreshObjectSelector();
+		RefreshObjectsSelected();
+	}
+
 	protected override unsafe void OnMouseDown(MouseEventArgs e) {
 		base.OnMouseDown(e);
 		manager* m = getManager();

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -24,8 +25,11 @@ public class panelTests {
 	public unsafe void changeForAnotherDocumentLeavesThisOneUnchanged() {
 		caldaroGui w = ui.open();
 		guiDoc first = ui.newDoc(w);
+		ui.type(w, "room 0 0 1 1");
 		guiDoc second = ui.newDoc(w);
 		Panel p = (Panel)ui.field(w, "properties");
+		first.Activate();
+		Assert.Contains("Room 1", ((ComboBox)p.Controls[2]).Items.Cast<string>());
 		((propPanel)p).setCurrentActiveGuiDoc(second.id);
 		p.Controls[28].Text = "sky.png";
 		Assert.Equal("", first.getManager()->getLevel());
