@@ -84,9 +84,7 @@ partial class guiDoc {
 		cs->setManager(m);
 		last = map;
 		modified = true;
-		RefreshObjectSelector();
-		RefreshObjectsSelected();
-		drawBitmap();
+		changed();
 	}
 
 	public void undoEdit() {
