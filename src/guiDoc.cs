@@ -106,8 +106,10 @@ partial class guiDoc : Form {
 			Color f = background;
 			e = f;
 			c = e;
-			this.CreateGraphics().Clear(c);
-			this.CreateGraphics().DrawImage(b, curX, curY);
+			using (Graphics g = this.CreateGraphics()) {
+				g.Clear(c);
+				g.DrawImage(b, curX, curY);
+			}
 		}
 		catch (System.Exception) {
 		}
@@ -115,7 +117,8 @@ partial class guiDoc : Form {
 
 	unsafe void drawBitmap() {
 		// Map extent times zoom plus 200 pixels, giving a 100-pixel margin on each side; an extent
-		// of 400 at zoom 2 gives 1000 pixels.
+		// of 400 at zoom 2 gives 1000 pixels. The previous bitmap and its graphics are released.
+		if (b != null) { gb.Dispose(); b.Dispose(); }
 		b = 
 			new Bitmap(
 				(int)(System.Math.Abs((cs->getManager()->getHighX()) - (cs->getManager()->getLowX())) * curXZoom + 200f),
@@ -232,6 +235,8 @@ partial class guiDoc : Form {
 		uint i;
 		int j, k, x1, y1, x2, y2;
 		for (i = 0; i < cs->getManager()->getNumSurfaces(); ++i) {
+			// A shape with no corners has no last corner to start from.
+			if (cs->getManager()->getSurface(i)->getCount() == 0) continue;
 			x1 = (int)(((cs->getManager()->getSurface(i)->getNode(cs->getManager()->getSurface(i)->getCount() - 1)->getX()) - xOffset) * curXZoom + 100f);
 			y1 = (int)(((cs->getManager()->getSurface(i)->getNode(cs->getManager()->getSurface(i)->getCount() - 1)->getY()) - yOffset) * curYZoom + 100f);
 			for (j = 0; j < cs->getManager()->getSurface(i)->getCount(); j++) {
@@ -249,6 +254,7 @@ partial class guiDoc : Form {
 			}
 		}
 		for (i = 0; i < cs->getManager()->getNumRooms(); i++) {
+			if (cs->getManager()->getRoom(i)->getCount() == 0) continue;
 			x1 = (int)(((cs->getManager()->getRoom(i)->getNode(cs->getManager()->getRoom(i)->getCount() - 1)->getX()) - xOffset) * curXZoom + 100f);
 			y1 = (int)(((cs->getManager()->getRoom(i)->getNode(cs->getManager()->getRoom(i)->getCount() - 1)->getY()) - yOffset) * curYZoom + 100f);
 			for (j = 0; j < cs->getManager()->getRoom(i)->getCount(); ++j) {
