@@ -102,12 +102,8 @@ partial class guiDoc : Form {
 
 	void draw() {
 		try {
-			Color c, e;
-			Color f = background;
-			e = f;
-			c = e;
 			using (Graphics g = this.CreateGraphics()) {
-				g.Clear(c);
+				g.Clear(background);
 				g.DrawImage(b, curX, curY);
 			}
 		}
@@ -144,7 +140,7 @@ partial class guiDoc : Form {
 	}
 
 	unsafe void drawLines() {
-		int j, k, i, l, x1, y1;
+		int j, k, i, l, x1;
 		PointF[] pturd = null, ptard = null;
 
 		for (j = 0; j < cs->getManager()->getNumSurfaces(); j++) {
@@ -160,32 +156,19 @@ partial class guiDoc : Form {
 			// The selectable part sits 4 bytes into the surface object, so the pointer is offset
 			// before the cast.
 			if (((selectable *)((byte *)cs->getManager()->getSurface((uint)j) + 4))->isSelected()) {
-				Color c, e;
-				Color f = Color.Gray;
-				e = f;
-				c = e;
-				gb.FillPolygon(new SolidBrush(c), pturd);
+				gb.FillPolygon(new SolidBrush(Color.Gray), pturd);
 			}
 			if (tool == 3) {
-				var temp = cs->getManager()->getSurface((uint)j);
-				if ((selectable *)((temp != null) ? (byte *)temp + 4 : null) == sv->at(0)) {
+				if ((selectable *)((byte *)cs->getManager()->getSurface((uint)j) + 4) == sv->at(0)) {
 					// The primary selected shape is drawn as an open line with no closing edge,
 					// and continue skips the closed outline.
 					for (x1 = 0; x1 < cs->getManager()->getSurface((uint)j)->getCount() - 1; x1++) {
-						Color c, e;
-						Color f = Color.Black;
-						e = f;
-						c = e;
-						gb.DrawLine(new Pen(c), pturd[x1], pturd[x1 + 1]);
+						gb.DrawLine(new Pen(Color.Black), pturd[x1], pturd[x1 + 1]);
 					}
 					continue;
 				}
 			}
-			Color a, g;
-			Color h = Color.Black;
-			g = h;
-			a = g;
-			gb.DrawPolygon(new Pen(a), pturd);
+			gb.DrawPolygon(new Pen(Color.Black), pturd);
 		}
 
 		// Rooms repeat the surface drawing in their own colours.
@@ -198,35 +181,18 @@ partial class guiDoc : Form {
 				ptard[i] = new PointF(l, k);
 			}
 			if (((selectable *)((byte *)cs->getManager()->getRoom((uint)j) + 4))->isSelected()) {
-				Color c, e;
-				Color f = Color.Red;
-				e = f;
-				c = e;
-				gb.FillPolygon(new SolidBrush(c), ptard);
+				gb.FillPolygon(new SolidBrush(Color.Red), ptard);
 			}
 			if (tool == 3) {
-				var temp = cs->getManager()->getRoom((uint)j);
-				if ((selectable *)((temp != null) ? (byte *)temp + 4 : null) == sv->at(0))
+				if ((selectable *)((byte *)cs->getManager()->getRoom((uint)j) + 4) == sv->at(0))
 					for (x1 = 0; x1 < cs->getManager()->getRoom((uint)j)->getCount() - 1; x1++) {
-						Color c, e;
-						Color f = Color.DarkGreen;
-						e = f;
-						c = e;
-						gb.DrawLine(new Pen(c), ptard[x1], ptard[x1 + 1]);
+						gb.DrawLine(new Pen(Color.DarkGreen), ptard[x1], ptard[x1 + 1]);
 					}
 				else {
-					Color a, g;
-					Color h = Color.DarkGreen;
-					g = h;
-					a = g;
-					gb.DrawPolygon(new Pen(a), ptard);
+					gb.DrawPolygon(new Pen(Color.DarkGreen), ptard);
 				}
 			} else {
-				Color a, g;
-				Color h = Color.DarkGreen;
-				g = h;
-				a = g;
-				gb.DrawPolygon(new Pen(a), ptard);
+				gb.DrawPolygon(new Pen(Color.DarkGreen), ptard);
 			}
 		}
 	}
@@ -431,8 +397,7 @@ partial class guiDoc : Form {
 	}
 
 	Color getColor(int elementTypeId) {
-		int i = elementTypeId;
-		if (i == (int)(passedElementTypeIds.Light_off))
+		if (elementTypeId == (int)passedElementTypeIds.Light_off)
 			return Color.Yellow;
 		return Color.Yellow;
 	}
