@@ -141,58 +141,58 @@ partial class guiDoc : Form {
 
 	unsafe void drawLines() {
 		int j, k, i, l, x1;
-		PointF[] pturd = null, ptard = null;
+		PointF[] surfacePoints = null, roomPoints = null;
 
 		for (j = 0; j < cs->getManager()->getNumSurfaces(); j++) {
 			// A shape with one point or fewer is skipped; the later ones are still drawn.
 			if (cs->getManager()->getSurface((uint)j)->getCount() <= 1) continue;
-			pturd = new PointF[cs->getManager()->getSurface((uint)j)->getCount()];
+			surfacePoints = new PointF[cs->getManager()->getSurface((uint)j)->getCount()];
 			for (i = 0; i < cs->getManager()->getSurface((uint)j)->getCount(); ++i) {
 				// Map to pixel: (x - lowX) * zoom + 100; x 50, lowX 10, zoom 2 gives 180.
 				l = (int)(((cs->getManager()->getSurface((uint)j)->getNode(i)->getX()) - xOffset) * curXZoom + 100f);
 				k = (int)(((cs->getManager()->getSurface((uint)j)->getNode(i)->getY()) - yOffset) * curYZoom + 100f);
-				pturd[i] = new PointF(l, k);
+				surfacePoints[i] = new PointF(l, k);
 			}
 			// The selectable part sits 4 bytes into the surface object, so the pointer is offset
 			// before the cast.
 			if (((selectable *)((byte *)cs->getManager()->getSurface((uint)j) + 4))->isSelected()) {
-				gb.FillPolygon(new SolidBrush(Color.Gray), pturd);
+				gb.FillPolygon(new SolidBrush(Color.Gray), surfacePoints);
 			}
-			if (tool == 3) {
+			if (tool == Tool.MAKEROOM) {
 				if ((selectable *)((byte *)cs->getManager()->getSurface((uint)j) + 4) == sv->at(0)) {
 					// The primary selected shape is drawn as an open line with no closing edge,
 					// and continue skips the closed outline.
 					for (x1 = 0; x1 < cs->getManager()->getSurface((uint)j)->getCount() - 1; x1++) {
-						gb.DrawLine(new Pen(Color.Black), pturd[x1], pturd[x1 + 1]);
+						gb.DrawLine(new Pen(Color.Black), surfacePoints[x1], surfacePoints[x1 + 1]);
 					}
 					continue;
 				}
 			}
-			gb.DrawPolygon(new Pen(Color.Black), pturd);
+			gb.DrawPolygon(new Pen(Color.Black), surfacePoints);
 		}
 
 		// Rooms repeat the surface drawing in their own colours.
 		for (j = 0; j < cs->getManager()->getNumRooms(); j++) {
 			if (cs->getManager()->getRoom((uint)j)->getCount() <= 1) continue;
-			ptard = new PointF[cs->getManager()->getRoom((uint)j)->getCount()];
+			roomPoints = new PointF[cs->getManager()->getRoom((uint)j)->getCount()];
 			for (i = 0; i < cs->getManager()->getRoom((uint)j)->getCount(); ++i) {
 				l = (int)(((cs->getManager()->getRoom((uint)j)->getNode(i)->getX()) - xOffset) * curXZoom + 100f);
 				k = (int)(((cs->getManager()->getRoom((uint)j)->getNode(i)->getY()) - yOffset) * curYZoom + 100f);
-				ptard[i] = new PointF(l, k);
+				roomPoints[i] = new PointF(l, k);
 			}
 			if (((selectable *)((byte *)cs->getManager()->getRoom((uint)j) + 4))->isSelected()) {
-				gb.FillPolygon(new SolidBrush(Color.Red), ptard);
+				gb.FillPolygon(new SolidBrush(Color.Red), roomPoints);
 			}
-			if (tool == 3) {
+			if (tool == Tool.MAKEROOM) {
 				if ((selectable *)((byte *)cs->getManager()->getRoom((uint)j) + 4) == sv->at(0))
 					for (x1 = 0; x1 < cs->getManager()->getRoom((uint)j)->getCount() - 1; x1++) {
-						gb.DrawLine(new Pen(Color.DarkGreen), ptard[x1], ptard[x1 + 1]);
+						gb.DrawLine(new Pen(Color.DarkGreen), roomPoints[x1], roomPoints[x1 + 1]);
 					}
 				else {
-					gb.DrawPolygon(new Pen(Color.DarkGreen), ptard);
+					gb.DrawPolygon(new Pen(Color.DarkGreen), roomPoints);
 				}
 			} else {
-				gb.DrawPolygon(new Pen(Color.DarkGreen), ptard);
+				gb.DrawPolygon(new Pen(Color.DarkGreen), roomPoints);
 			}
 		}
 	}
