@@ -15,7 +15,7 @@ unsafe struct console {
 	/// Shows the console window beside doc, in the same main window and titled for it; each command
 	/// reaches this console first, then commanded.
 	/// </summary>
-	public static console* create(Form doc, consoleForm.__Delegate_commanded commanded) {
+	public static console* create(Form doc, consoleForm.commandedHandler commanded) {
 		console* c = (console*)Marshal.AllocHGlobal(sizeof(console));
 		*c = default(console);
 		c->m = manager.create();

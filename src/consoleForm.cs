@@ -3,8 +3,8 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 class consoleForm : Form {
-	public delegate void __Delegate_commanded();
-	public event __Delegate_commanded commanded;
+	public delegate void commandedHandler();
+	public event commandedHandler commanded;
 
 	/// <summary>
 	/// Output above, one input line below; Enter raises commanded, then empties the line.

@@ -1,8 +1,8 @@
 using System.Windows.Forms;
 
 class propComboBox : ComboBox {
-	public delegate void __Delegate_selectedValueChanged(string text, int propComboBoxId);
-	public event __Delegate_selectedValueChanged selectedValueChanged;
+	public delegate void selectedValueChangedHandler(string text, int propComboBoxId);
+	public event selectedValueChangedHandler selectedValueChanged;
 	int id;
 
 	/// <summary>

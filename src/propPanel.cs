@@ -4,8 +4,8 @@ using System.Windows.Forms;
 
 partial class propPanel : Panel {
 
-	public unsafe delegate void __Delegate_somethingShouldChange(void* valueToChange, int objectToChange, int guiDocId);
-	public event __Delegate_somethingShouldChange somethingShouldChange;
+	public unsafe delegate void somethingShouldChangeHandler(void* valueToChange, int objectToChange, int guiDocId);
+	public event somethingShouldChangeHandler somethingShouldChange;
 
 	Label lproperties;
 

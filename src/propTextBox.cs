@@ -1,8 +1,8 @@
 using System.Windows.Forms;
 
 class propTextBox : TextBox {
-	public delegate void __Delegate_textValueChanged(string text, int propTextBoxId);
-	public event __Delegate_textValueChanged textValueChanged;
+	public delegate void textValueChangedHandler(string text, int propTextBoxId);
+	public event textValueChangedHandler textValueChanged;
 	int id;
 
 	/// <summary>
