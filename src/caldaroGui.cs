@@ -139,12 +139,12 @@ partial class caldaroGui : Form {
         d2d = ActiveMdiChild as guiDoc;
         // zoom takes a scale factor, so zooming in passes 0.5 and zooming out passes 2.0; with 0.5
         // the visible area halves and shapes appear twice as large.
-        if(d2d!=null) d2d.zoom((float)0.5);
+        if(d2d!=null) d2d.zoom(0.5f);
     }
     private void click_menuViewZoomOut(object sender, System.EventArgs e) {
         guiDoc d2d=null;
         d2d = ActiveMdiChild as guiDoc;
-        if(d2d!=null) d2d.zoom((float)2.0);
+        if(d2d!=null) d2d.zoom(2f);
     }
 
     /* Menu: Tools */
